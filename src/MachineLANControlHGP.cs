@@ -419,6 +419,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			tableStyle.GridColumnStyles.AddRange(colStyle);
 
 			// テーブルスタイルをグリッドに登録
+			this.dataGridDesSet.TableStyles.Clear();
 			this.dataGridDesSet.TableStyles.Add(tableStyle);
 			// データセット設定
 			this.dataGridDesSet.DataSource = dataTable;
@@ -506,6 +507,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			tableStyle.GridColumnStyles.AddRange(colStyle);
 
 			// テーブルスタイルをグリッドに登録
+			this.dataGridDesSet.TableStyles.Clear();
 			this.dataGridDesSet.TableStyles.Add(tableStyle);
 			// データセット設定
 			this.dataGridDesSet.DataSource = dataTable;

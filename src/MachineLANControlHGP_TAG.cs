@@ -650,6 +650,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 			// グリッド列に表示列を追加
 			Style.GridColumnStyles.AddRange(cols);
 			// Add the Styles to the Grid
+			dataGridDesSet.TableStyles.Clear();
 			dataGridDesSet.TableStyles.Add(Style);
 			// Bind the DataGrid to the DataTable
 			dataGridDesSet.DataSource = Table;
@@ -738,6 +739,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 			// グリッド列に表示列を追加
 			Style.GridColumnStyles.AddRange(cols);
 			// Add the Styles to the Grid
+			dataGridDesSet.TableStyles.Clear();
 			dataGridDesSet.TableStyles.Add(Style);
 			// Bind the DataGrid to the DataTable
 			dataGridDesSet.DataSource = Table;
