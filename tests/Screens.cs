@@ -52,7 +52,7 @@ namespace KEY_KETH.Tests
 		{
 			List<string> shown = new List<string>();
 			List<Form> before = new List<Form>();
-			foreach (Form form in Application.OpenForms) before.Add(form);
+			foreach (Form form in Application.OpenForms) if (form.Visible) before.Add(form);
 			List<Form> handled = new List<Form>();
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += delegate
@@ -82,10 +82,27 @@ namespace KEY_KETH.Tests
 			return shown;
 		}
 
-		/// <summary>Answers every dialog with OK.</summary>
+		/// <summary>Answers every dialog with OK (a file dialog with its Open or Save button).</summary>
 		public static List<string> Ok(Action action)
 		{
-			return Dialogs(action, form => form.DialogResult = DialogResult.OK);
+			return Dialogs(action, form =>
+			{
+				Button accept = FileDialogButton(form);
+				if (accept != null) accept.PerformClick();
+				else form.DialogResult = DialogResult.OK;
+			});
+		}
+
+		private static Button FileDialogButton(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				string text = child.Text.Replace("&", "");
+				if (child is Button && (text == "Open" || text == "Save")) return (Button)child;
+				Button found = FileDialogButton(child);
+				if (found != null) return found;
+			}
+			return null;
 		}
 
 		private static IEnumerable<Form> OpenForms()
