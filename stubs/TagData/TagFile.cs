@@ -316,7 +316,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 				Name = document.DocumentElement.GetAttribute("Name");
 				Model = ushort.Parse(document.DocumentElement.GetAttribute("Model"));
 				ArrayList dataTypes = new ArrayList(), tags = new ArrayList();
-				ReadXml(document.DocumentElement, null, dataTypes, tags, null);
+				ReadXml(document.DocumentElement, null, dataTypes, tags, new ArrayList());
 				DataTypes.AddRange(dataTypes);
 				foreach (TagInfo tag in tags)
 				{

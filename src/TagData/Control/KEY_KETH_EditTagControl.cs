@@ -298,7 +298,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData.Control
             _DevNameList.Items.Clear();
 			_DevTable.Clear();
             string[] devices;
-			if(m_iKEY_KETHSeries.GetDeviceInfo(_DevTable, out devices))
+			if(m_iKEY_KETHSeries.SetModel(model).GetDeviceInfo(_DevTable, out devices))
 			{
 				_DevNameList.Items.AddRange(devices);
 				_DevNameList.SelectedIndex = 0;
