@@ -66,6 +66,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
 		}
 
         protected override BaseSubDataType NewArrayInfoHelper() { return new KEY_KETH_ArrayInfo(IsUseUnicodeString); }
+        protected override BaseSubDataType NewStructureInfoHelper() { return new KEY_KETH_StructureInfo(IsUseUnicodeString); }
         protected override TagDataType NewTagDataTypeHelper() { return new KEY_KETH_TagDataType(IsUseUnicodeString); }
         protected virtual TagInfo NewTagInfoHelper() { return new KEY_KETH_TagInfo(IsUseUnicodeString); }
     }
