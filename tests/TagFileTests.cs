@@ -52,10 +52,12 @@ namespace KEY_KETH.Tests
 			return shown;
 		}
 
-		[Fact]
-		public void NewTagDataIsListedSavedWithTheNodeAndSelectedAgain()
+		[Theory]
+		[InlineData("0")]
+		[InlineData("32")]
+		public void NewTagDataIsListedSavedWithTheNodeAndSelectedAgain(string platform)
 		{
-			string path = Screens.Settings(Node);
+			string path = Screens.Settings(Node.Concat(new[] { "SelectedPlatform=" + platform, "[node],ListReg=0", "[node],IPAddress=127.0.0.1", "[node],PortNo=8501" }).ToArray());
 			Host host = Host.Open(path, "guimachinelan");
 			Screens.Field<RadioButton>(host.Control, "rdRMWON").Checked = true;
 			New(host, list => EditTag(list.MainInfoControl, null, "Speed", "INT", "DM", "100", "motor speed"));

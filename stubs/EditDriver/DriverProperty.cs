@@ -61,7 +61,7 @@ namespace BradeVel.BaseClasses.EditDriver
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (string key in _order) sb.Append(key).Append('=').Append(_values[key]).Append('\n');
-			File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
+			File.WriteAllText(path, sb.ToString(), new UTF8Encoding(false));
 		}
 
 		public Dictionary<string, string> Snapshot()

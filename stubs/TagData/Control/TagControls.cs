@@ -32,7 +32,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 
 		private static void AddButton(FlowLayoutPanel panel, string text, EventHandler click)
 		{
-			Button button = new Button { Text = text, Name = "_" + text + "Button" };
+			Button button = new Button { Text = text, Name = "_" + text + "Button", Width = 72 };
 			button.Click += click;
 			panel.Controls.Add(button);
 		}

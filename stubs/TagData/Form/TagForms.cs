@@ -29,10 +29,10 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 
 		protected void ShowBody(System.Windows.Forms.Control body)
 		{
+			ClientSize = new Size(Math.Max(body.Width, 200), body.Height + _pnlOKCancel.Height + 24);
 			body.Dock = DockStyle.Fill;
 			Controls.Add(body);
 			body.BringToFront();
-			ClientSize = new Size(Math.Max(body.Width, 200), body.Height + _pnlOKCancel.Height + 8);
 		}
 	}
 
