@@ -13,7 +13,6 @@ namespace KEY_KETH.Tests
 {
 	public class ImportTests
 	{
-		private static readonly string[] Node = { "SelectedPlatform=0", "supporttagimport=1", "[node],model=0001", "[node],ipaddress=127.0.0.1", "[node],portno=8501", "[node],rmwmode=0" };
 		private const string Titles = "Module name\tVariable name\tData type\tAssigned devices\tRetain\tInitial value\tConstant\tComment 1";
 
 		private static string Write(string extension, string text)
@@ -31,7 +30,7 @@ namespace KEY_KETH.Tests
 		/// <summary>Imports a file through the tag list of a new tag data; returns the messages shown and the tag file.</summary>
 		private static List<string> Import(string path, out TagFile file)
 		{
-			Host host = Screens.Open("guimachinelan", Node);
+			Host host = Screens.Open("guimachinelan", TagFileTests.Node);
 			List<string> shown = new List<string>();
 			TagFile result = null;
 			TagFileTests.New(host, list =>

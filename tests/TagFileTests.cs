@@ -15,7 +15,7 @@ namespace KEY_KETH.Tests
 {
 	public class TagFileTests
 	{
-		private static readonly string[] Node = { "SelectedPlatform=0", "supporttagimport=1", "[node],model=0001", "[node],ipaddress=127.0.0.1", "[node],portno=8501", "[node],rmwmode=0" };
+		internal static readonly string[] Node = { "SelectedPlatform=0", "supporttagimport=1", "[node],model=0001", "[node],ipaddress=127.0.0.1", "[node],portno=8501", "[node],rmwmode=0" };
 
 		internal static KEY_KETH_SelectTagControl Select(Host host)
 		{

@@ -230,7 +230,6 @@ namespace BradeVel.BaseClasses.EditDriver
 	public class DeviceControl : DriverControl
 	{
 		protected Hashtable m_Tbl;
-		private string _separator = "";
 
 		public DeviceControl()
 		{
@@ -238,10 +237,8 @@ namespace BradeVel.BaseClasses.EditDriver
 			AddRow("Address", new TextBox(), "EditAddress");
 		}
 
-		public void SetSeparator(string separator)
-		{
-			_separator = separator;
-		}
+		/// <summary>The plain address box takes the bit separator as it is typed.</summary>
+		public void SetSeparator(string separator) { }
 
 		public override uint DoDataExchange(bool bSave)
 		{

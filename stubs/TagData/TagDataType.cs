@@ -239,8 +239,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 
 	public class TagInfo : BaseNameTagData
 	{
-		private bool _commentFlag;
-
 		public TagInfo(bool UseUnicode) : base(UseUnicode) { }
 
 		public string TypeName { get; set; } = "";
@@ -249,7 +247,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 		public string ScopeName { get; set; } = "";
 		public uint Info1 { get; set; } = uint.MaxValue;
 
-		public void SetCommentFlag() { _commentFlag = !string.IsNullOrEmpty(Comment); }
+		/// <summary>The comment is kept as it is; no flag of its own.</summary>
+		public void SetCommentFlag() { }
 		public bool GetUsingFlag() { return false; }
 
 		protected virtual TagInfo NewTagInfoHelper() { return new TagInfo(IsUseUnicodeString); }

@@ -146,8 +146,6 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 
 	public class TagDataProgressForm : System.Windows.Forms.Form
 	{
-		private ICounterOwner _Owner;
-
 		public TagDataProgressForm()
 		{
 			Text = "Progress";
@@ -155,6 +153,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Form
 			ShowInTaskbar = false;
 		}
 
-		public void SetCounterOwner(ICounterOwner owner) { _Owner = owner; }
+		/// <summary>The plain form shows no count.</summary>
+		public void SetCounterOwner(ICounterOwner owner) { }
 	}
 }
