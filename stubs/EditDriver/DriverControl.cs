@@ -91,7 +91,8 @@ namespace BradeVel.BaseClasses.EditDriver
 			m_strSummary += (m_TitleTbl[strTitle] ?? strTitle) + "=" + strValue + m_FooterTbl[strTitle];
 		}
 
-		private string Value(string key)
+		/// <summary>The setting of the key as text ("" when it is not set).</summary>
+		protected string Value(string key)
 		{
 			object value = m_api[key];
 			return value == null ? "" : value.ToString();
@@ -255,12 +256,6 @@ namespace BradeVel.BaseClasses.EditDriver
 			device.Text = len == 0 ? "..." : text.Substring(0, len);
 			address.Text = text.Substring(len);
 			return 0;
-		}
-
-		private string Value(string key)
-		{
-			object value = m_api[key];
-			return value == null ? "" : value.ToString();
 		}
 	}
 }
