@@ -568,7 +568,12 @@ namespace BradeVel.Drivers.KEY_KETH
 			{
 				ret = SetDataGridItems_Enable(bSave);
 				if(bSave == false && m_IsSummary == true)
+				{
 					InitID();
+					m_TitleTbl["id"] = this.colID;
+					foreach (uint uiID in m_uiID)
+						AddSummary("id", uiID.ToString());
+				}
 			}
 			else
 			{
@@ -1232,12 +1237,17 @@ namespace BradeVel.Drivers.KEY_KETH
 					dataGridDesSet[i, 0] = ((ListItem)m_ListView[i]).uiID.ToString();
 					dataGridDesSet[i, 1] = ((ListItem)m_ListView[i]).sIPAddress;
 					dataGridDesSet[i, 2] = ((ListItem)m_ListView[i]).uiPortNo.ToString();
+					// Mono ではインデクサで埋めた行が編集中のまま残り、貼り付けの Copy() が既定値を取るため編集を終える
+					col.EndEdit();
 				}
 			}
 			else
 			{
 				DataRow col = table.NewRow();
+				// Mono の DataGrid は AllowNew が false のビューに足した最初の行を描かないため、追加の間だけ許可する
+				table.DefaultView.AllowNew = true;
 				table.Rows.Add(col);
+				table.DefaultView.AllowNew = false;
 
 				dataGridDesSet[0, 0] = m_Item.sIPAddress;
 				dataGridDesSet[0, 1] = m_Item.uiPortNo.ToString();	
@@ -2194,6 +2204,7 @@ namespace BradeVel.Drivers.KEY_KETH
 					dataGridDesSet[i, 0] = dataGridRst[i, 0];
 					dataGridDesSet[i, 1] = dataGridRst[i, 1];
 					dataGridDesSet[i, 2] = dataGridRst[i, 2];
+					col.EndEdit();
 				}
 				dataGridDesSet.DataSource = table;
 			}

@@ -797,6 +797,11 @@ namespace	BradeVel.Drivers.KEY_KETH
 				if( !bSave && m_IsSummary )
 				{
 					InitID();
+					m_TitleTbl[ "id" ] = this.colID;
+					foreach(uint uiID in m_uiID)
+					{
+						AddSummary("id",uiID.ToString());
+					}
 				}
 			}
 			else
@@ -1463,12 +1468,17 @@ namespace	BradeVel.Drivers.KEY_KETH
 					dataGridDesSet[i,0] = ((ListItem)m_ListView[i]).uiID.ToString();
 					dataGridDesSet[i,1] = ((ListItem)m_ListView[i]).sIPAddress;
 					dataGridDesSet[i,2] = ((ListItem)m_ListView[i]).uiPortNo.ToString();
+					// Mono ではインデクサで埋めた行が編集中のまま残り、貼り付けの Copy() が既定値を取るため編集を終える
+					NewRow.EndEdit();
 				}
 			}
 			else
 			{
 				DataRow NewRow = Table.NewRow();
+				// Mono の DataGrid は AllowNew が false のビューに足した最初の行を描かないため、追加の間だけ許可する
+				Table.DefaultView.AllowNew = true;
 				Table.Rows.Add(NewRow);
+				Table.DefaultView.AllowNew = false;
 				dataGridDesSet[0,0] = m_Item.sIPAddress;
 				dataGridDesSet[0,1] = m_Item.uiPortNo.ToString();
 			}
@@ -2410,6 +2420,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 					dataGridDesSet[i,0] = str[i,0];
 					dataGridDesSet[i,1] = str[i,1];
 					dataGridDesSet[i,2] = str[i,2];
+					NewRow.EndEdit();
 				}
 				dataGridDesSet.DataSource = Table;
 			}
