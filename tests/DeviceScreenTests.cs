@@ -20,6 +20,12 @@ namespace KEY_KETH.Tests
 			Address(host).Text = "20.3";
 			Assert.True(host.Accept());
 			Assert.Equal("DM20.3", host.Settings["dev,address"]);
+
+			Device(host).Text = "R";
+			Address(host).Text = "12x";
+			var shown = Screens.Ok(() => Assert.False(host.Accept()));
+			Assert.Equal(new[] { ": The address R12x cannot be set." }, shown);
+			Assert.Equal("DM20.3", host.Settings["dev,address"]);
 		}
 
 		[Theory]

@@ -80,11 +80,11 @@ namespace KEY_KETH.Tests
 				"Global\tX\tFOO\t\t\t\tFALSE\t",
 				"Module1\tLocal\tINT\tDM7\t\t\tFALSE\t")), out file);
 
-			Assert.Equal("Run:BOOL:R100:; Speed:INT:DM100:motor speed; st$a:INT:DM20:; Total:DINT:R200:; Line:ARRAY[0..2] OF INT:DM2:; Grid:ARRAY[0..1,0..1] OF INT:EM3:; Text:STRING(10):DM300:; Title:STRING(10):DM310:", Tags(file));
+			Assert.Equal("Run:BOOL:R100:; Speed:INT:DM100:motor speed; st$a:INT:DM20:; Total:DINT:R200:; Line:ARRAY[0..2] OF INT:DM0:; Grid:ARRAY[0..1,0..1] OF INT:EM0:; Text:STRING(10):DM300:; Title:STRING(10):DM310:", Tags(file));
 			Assert.Equal(new[] { "STRING(10)", "ARRAY[0..2] OF INT", "ARRAY[0..1,0..1] OF INT" }.OrderBy(n => n), file.DataTypes.Cast<TagDataType>().Select(t => t.Name).OrderBy(n => n));
 			string log = shown.Single();
-			Assert.Contains("DataType: 6 succeeded, 2 failed", log);
-			Assert.Contains("Tag: 16 succeeded, 4 failed", log);
+			Assert.Contains("DataType: 3 succeeded, 2 failed", log);
+			Assert.Contains("Tag: 8 succeeded, 4 failed", log);
 			Assert.Contains("A constant cannot be imported (INT).", log);
 			Assert.Contains("The data type TIMER is not supported.", log);
 			Assert.Contains("Only global variables can be imported (INT).", log);
@@ -127,8 +127,9 @@ namespace KEY_KETH.Tests
   <Tag Name='Table' Type='ARRAY[1..3] OF INT'><Address>DM40</Address></Tag>
   <Tag Name='Name' Type='STRING(4)'><Address>DM50</Address></Tag>
   <Tag Name='Lost' Type='INT' />
+  <Tag Name='Free' Type='INT'><Address></Address></Tag>
 </TagFile>"), out source);
-			Assert.Equal("Flag:BOOL:MR12:; M1:Motor:DM10:first; Table:ARRAY[1..3] OF INT:DM40:; Name:STRING(4):DM50:", Tags(source));
+			Assert.Equal("Flag:BOOL:MR12:; Free:INT::; M1:Motor:DM10:first; Table:ARRAY[1..3] OF INT:DM40:; Name:STRING(4):DM50:", Tags(source));
 			TagDataType motor = (TagDataType)source.DataTypes["Motor"];
 			Assert.IsType<BradeVel.Drivers.KEY_KETH.TagData.KEY_KETH_StructureInfo>(motor.SubInfo);
 			Assert.Equal("R5", source.GetAddressText((TagInfo)motor.MemberList[1]));

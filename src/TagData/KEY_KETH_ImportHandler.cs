@@ -251,6 +251,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
             int RowIdx = 0; // インデックスのインクリメントをcontinueで行うので、foreach文ではない
             string ArrayStart = null; // 配列タグの開始行が入っている変数
             string ArrayEnd = null; // 配列タグの終了行が入っている変数
+            uint ArrayStartInfo = uint.MaxValue; // 配列タグの開始行のアドレス情報
 
 			try
 			{
@@ -335,6 +336,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                 if (ArrayStart == null)
                                 {                                    
                                     ArrayStart = now_member_name;
+                                    ArrayStartInfo = tag_info.Info1;
                                 }
 
                                 // 配列タグの次元を取得                            
@@ -434,6 +436,8 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                         tag_info.Name = now_member_name_prefix;
                                         tag_info.TypeName = array_tagdatatype_name;
                                         tag_info.Type = GetDataType(tag_info.TypeName);
+                                        // 配列タグのアドレスは開始行のもの
+                                        tag_info.Info1 = ArrayStartInfo;
                                         //配列の始点を初期化                                        
                                         ArrayStart = null;
                                     }

@@ -247,7 +247,14 @@ namespace BradeVel.BaseClasses.EditDriver
 			TextBox address = (TextBox)ControlGet("EditAddress");
 			if (bSave)
 			{
-				m_api["dev,address"] = (device.Text == "..." ? "" : device.Text) + address.Text;
+				string typed = (device.Text == "..." ? "" : device.Text) + address.Text;
+				byte[] item = null;
+				if (m_api.StringToDeviceItem(Convert.ToUInt16(Value("dev,model")), typed, ref item, Group == "guibitdevice") != 0)
+				{
+					MessageBox.Show(this, string.Format(m_rmString.GetString("AddressError"), typed), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					return uint.MaxValue;
+				}
+				m_api["dev,address"] = typed;
 				return 0;
 			}
 			string text = Value("dev,address");

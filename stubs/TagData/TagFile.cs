@@ -205,8 +205,7 @@ namespace BradeVel.BaseClasses.EditDriver.TagData
 			if (!export) writer.WriteAttributeString("Info1", tag.Info1.ToString());
 			else
 			{
-				object address = GetExportAddressInfo(tag);
-				if (address != null) tag.ExportAddress(new XmlTagDataWriter(writer), address);
+				tag.ExportAddress(new XmlTagDataWriter(writer), GetExportAddressInfo(tag));
 			}
 			writer.WriteEndElement();
 		}

@@ -244,6 +244,8 @@ namespace BradeVel.BaseClasses.EditDriver.TagData.Control
 				ArrayList dataTypes, tags, addresses;
 				ImportLog log = AnalyzeImportFile(file, path, progress, out dataTypes, out tags, out addresses);
 				if (log == null || log.FatalError != 0) return log;
+				// ImportData counts what came in and what it refused; of the analysis only what it refused counts
+				log[ImportLog.DataKind.Tag].SuccessCount = log[ImportLog.DataKind.DataType].SuccessCount = 0;
 				return file.ImportData(log, dataTypes, addresses, tags, addresses);
 			}
 		}
