@@ -402,6 +402,8 @@ namespace BradeVel.Drivers.KEY_KETH
 			Font font = new Font(this.Font.Name, this.Font.Size);
 			for (int i = 0; i < colStyle.Length; i++)
 				grp.MeasureString(colStyle[i].HeaderText, font);
+			font.Dispose();
+			grp.Dispose();
 
 			// カラム幅
             colStyle[0].Width = 47;
@@ -490,6 +492,8 @@ namespace BradeVel.Drivers.KEY_KETH
 			Font font = new Font(this.Font.Name, this.Font.Size);
 			for (int i = 0; i < colStyle.Length; i++)
 				grp.MeasureString(colStyle[i].HeaderText, font);
+			font.Dispose();
+			grp.Dispose();
 
 			// カラム幅
 			colStyle[0].Width = 125;
@@ -845,7 +849,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			// エラー時
 			catch
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -941,7 +945,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			// エラー時
 			catch
 			{
-				return true;
+				return false;
 			}
 		}
 		#endregion
@@ -1763,7 +1767,7 @@ namespace BradeVel.Drivers.KEY_KETH
 						return true;
 					}
 					// Enter
-					else if (keyData == Keys.Return && dataGridDesSet.Focus())
+					else if (keyData == Keys.Return && dataGridDesSet.ContainsFocus)
 					{
 						int iRow;
 						iRow = dataGridDesSet.CurrentCell.RowNumber;
@@ -2250,7 +2254,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			try
 			{
 				// デフォルト ﾃﾞｨﾚｸﾄﾘ
-				string strDefaultDir = System.Windows.Forms.Application.ExecutablePath;
+				string strDefaultDir = System.Windows.Forms.Application.StartupPath;
 				ExportFileDialog.InitialDirectory = strDefaultDir;
 
 				// データグリッドに値が設定されていない場合（errorﾒｯｾｰｼﾞ）

@@ -631,6 +631,8 @@ namespace	BradeVel.Drivers.KEY_KETH
 			for(int i = 0;i < cols.Length;i++){
 				System.Drawing.SizeF	Size = drawingGraphic.MeasureString( cols[i].HeaderText, MessageageFont );
 			}
+			MessageageFont.Dispose();
+			drawingGraphic.Dispose();
 
 			// 回避策：横スクロールバーがデータグリッド表示直後に出現しないように予め設定
 			cols[0].Width = 47;
@@ -721,6 +723,8 @@ namespace	BradeVel.Drivers.KEY_KETH
 			for(int i = 0;i < cols.Length;i++){
 				System.Drawing.SizeF	Size = drawingGraphic.MeasureString( cols[i].HeaderText, MessageageFont );
 			}
+			MessageageFont.Dispose();
+			drawingGraphic.Dispose();
 
 			// 回避策：横スクロールバーがデータグリッド表示直後に出現しないように予め設定
 			cols[0].Width = 125;
@@ -1113,7 +1117,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 			}
 			catch
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -1212,7 +1216,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 			}
 			catch
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -2015,7 +2019,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 						return true;
 					}
 					// Enter で1行追加、
-					else if(keyData == Keys.Return && dataGridDesSet.Focus())
+					else if(keyData == Keys.Return && dataGridDesSet.ContainsFocus)
 					{
 						int CurrentRow = dataGridDesSet.CurrentCell.RowNumber;
 						if(GetRowCount() == CurrentRow + 1)
@@ -2464,7 +2468,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 		{
 			try
 			{
-				string	strPathName = Application.ExecutablePath;
+				string	strPathName = Application.StartupPath;
 				ExportFileDialog.InitialDirectory = strPathName;
 
 				if(this.cbListReg.Checked)

@@ -138,7 +138,7 @@ namespace BradeVel.Drivers.KEY_KETH
 		public class CTAGSettings
 		{
 			[XmlElement("TAGCapacitySettings")]
-			public CTAGCapacitySettings		TAGCapacitySettings;
+			public CTAGCapacitySettings		TAGCapacitySettings = new CTAGCapacitySettings();
 		}
 		public class CTAGCapacitySettings
 		{

@@ -143,6 +143,7 @@ namespace KEY_KETH.Tests
 				Assert.Equal(new[] { "Add variable: Set the device and the address of the tag." }, EditTag(list, null, "Empty", "INT", "DM", "", ""));
 				Assert.Equal(new[] { "Add variable: Set the device and the address of the tag." }, EditTag(list, null, "Wrong", "INT", "DM", "x1", ""));
 				Assert.Equal(new[] { "Add variable: The tag name is not valid." }, EditTag(list, null, "1st", "INT", "DM", "1", ""));
+				Assert.True(BradeVel.Drivers.KEY_KETH.TagData.KEY_KETH_TAG_Def.IsValidIECNames("Run", 255, BradeVel.Drivers.KEY_KETH.TagData.KEY_KETH_TAG_Def.TagNameTypes.NAME_TAG, false));
 				Assert.Equal(new[] { "Add variable: The tag cannot be added (3)." }, EditTag(list, null, "Run", "INT", "DM", "1", ""));
 
 				TagFile file = list.TagFile;
@@ -224,6 +225,7 @@ namespace KEY_KETH.Tests
 		[InlineData("0", "<TAGSettings><TAGCapacitySettings><Available>2</Available><TagCapacityMaximum>8388608</TagCapacityMaximum></TAGCapacitySettings></TAGSettings>", "0", 8388608u)]
 		[InlineData("0", "<!DOCTYPE TAGSettings []><TAGSettings><TAGCapacitySettings><Available>1</Available><TagCapacityMaximum>8388608</TagCapacityMaximum></TAGCapacitySettings></TAGSettings>", "0", 4194304u)]
 		[InlineData("0", "<TAGSettings><TAGCapacitySettings><Available>1", "0", 4194304u)]
+		[InlineData("0", "<TAGSettings />", "0", 4194304u)]
 		public void CapacityComesFromTheXmlFileBesideTheDriver(string platform, string xml, string available, uint maximum)
 		{
 			string file = Path.Combine(Path.GetDirectoryName(typeof(BradeVel.Drivers.KEY_KETH.DriverProperty).Assembly.Location), "KEY_KETH.xml");

@@ -53,7 +53,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                 {
                     if (IsUseUnicodeString == false)
                     {
-                        new Regex("[\\80-\\FF]");
+                        new Regex("[\\x80-\\xFF]");
                     }
 
                     switch (Type)

@@ -390,7 +390,11 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                     return ret;
                 }
 
-                AddAddressInfoHelper(member, addr);
+                ret = AddAddressInfoHelper(member, addr);
+                if (ret != (uint)ERRORCODE.ERR_SUCCESS)
+                {
+                    return ret;
+                }
             }
             return ret;
         }
