@@ -622,11 +622,11 @@ namespace BradeVel.Drivers.KEY_KETH
 						MessageBox.Show(this, strMsg, rm.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Warning); 
 						return false;
 					}
-					else if(len > (int)KEY_KETH_PLC_MODEL_RMW_MODE_MASK)
+					else if(len > KEY_KETH_LIST_ITEM_COUNT_MAX)
 					{
 						string strMsg_1 = rm.GetString("Too_Much_Setting");
 						strMsg_1 = strMsg_1 + "\n" + rm.GetString("DEL_FIT");
-						strMsg_1 = string.Format(strMsg_1, len - KEY_KETH_PLC_MODEL_RMW_MODE_MASK);
+						strMsg_1 = string.Format(strMsg_1, len - KEY_KETH_LIST_ITEM_COUNT_MAX);
 						MessageBox.Show(this, strMsg_1, rm.GetString("ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						return false;
 					}
@@ -688,7 +688,7 @@ namespace BradeVel.Drivers.KEY_KETH
 							strApi = null;
 						}
 					}
-					for(int i=len; i<(int)KEY_KETH_PLC_MODEL_RMW_MODE_MASK; i++)
+					for(int i=len; i<KEY_KETH_LIST_ITEM_COUNT_MAX; i++)
 					{
 						// 不要識別ﾃﾞｰﾀ
 						if(strApi == null)
@@ -711,8 +711,8 @@ namespace BradeVel.Drivers.KEY_KETH
 				{
 					uint uiCustomCnt = 0;
                     uiCustomCnt = uint.Parse(((object)m_api[string.Format("[node],{0}", "CustomCnt")]).ToString());
-					if (uiCustomCnt > 64)
-						uiCustomCnt = 64;		// Unitは最大で64個
+					if (uiCustomCnt > KEY_KETH_LIST_ITEM_COUNT_MAX)
+						uiCustomCnt = KEY_KETH_LIST_ITEM_COUNT_MAX;		// Unitは最大で64個
 					// 読み込む機器数
 					if (uiCustomCnt == 0)
 					{
@@ -836,7 +836,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				else
 				{
 					UpdateListView(true);
-					if(this.GetRowCount() > (int)KEY_KETH_PLC_MODEL_RMW_MODE_MASK)
+					if(this.GetRowCount() > KEY_KETH_LIST_ITEM_COUNT_MAX)
 					{
 						string strMsg_1 = rm.GetString("Too_Much_Setting");
 						MessageBox.Show(this, strMsg_1, rm.GetString("WARN"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -2406,6 +2406,7 @@ namespace BradeVel.Drivers.KEY_KETH
 
 		public const int KEY_KETH_PLC_MODEL_RMW_MODE_MASK = 0x0040;
 		public const int KEY_KETH_PLC_MODEL_SERIES_MASK = 0x003f;
+		public const int KEY_KETH_LIST_ITEM_COUNT_MAX = 64;		// ﾘｽﾄﾚｼﾞｽﾀに登録できるUnitの最大数
 		//--16進文字列操作-----------------------
 		private int[] iPos = new int[3] { -1, -1, -1 };					// CSVの列位置「ID、IP、Port」
 		//---------------------------------------

@@ -32,6 +32,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 		public const int KEY_KETH_PLC_MODEL_SERIES_MASK = 63;
 		public const int KEY_KETH_MODEL_TAG_SUPPORT_MASK = 128;		// MSB ビットがオンしていたらTAG対応バージョン
 		public const int KEY_KETH_TAG_FILE_COUNT_MAX = 32;			// TAG種類数は初期種類が0、無使用状態が32
+		public const int KEY_KETH_LIST_ITEM_COUNT_MAX = 64;			// リストレジスタに登録できるUnitの最大数
 
 		private System.Windows.Forms.ComboBox cbSeries;
 		private System.Windows.Forms.Label lbSeries;
@@ -854,11 +855,11 @@ namespace	BradeVel.Drivers.KEY_KETH
 
 						return false;
 					}
-					if(DataCnt > KEY_KETH_PLC_MODEL_RMW_MODE_MASK)
+					if(DataCnt > KEY_KETH_LIST_ITEM_COUNT_MAX)
 					{
 						String		strMsge = rm.GetString("Too_Much_Setting") + "\n" + rm.GetString("DEL_FIT");
 						
-						strMsge = String.Format(strMsge, DataCnt - KEY_KETH_PLC_MODEL_RMW_MODE_MASK);
+						strMsge = String.Format(strMsge, DataCnt - KEY_KETH_LIST_ITEM_COUNT_MAX);
 						MessageBox.Show(this,strMsge,this.rm.GetString("ERROR"),
 							MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
@@ -944,7 +945,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 					}
 
 					// 残りの行（64行まで）は空データで埋める
-					for(int i = DataCnt;i < KEY_KETH_PLC_MODEL_RMW_MODE_MASK;i++)
+					for(int i = DataCnt;i < KEY_KETH_LIST_ITEM_COUNT_MAX;i++)
 					{
 						if(Str == null)
 						{
@@ -974,9 +975,9 @@ namespace	BradeVel.Drivers.KEY_KETH
 							
 						Set_Cnt = uint.Parse(m_api[string.Format("[node],{0}","CustomCnt")].ToString());
 
-						if(Set_Cnt > KEY_KETH_PLC_MODEL_RMW_MODE_MASK)
+						if(Set_Cnt > KEY_KETH_LIST_ITEM_COUNT_MAX)
 						{	
-							Set_Cnt = KEY_KETH_PLC_MODEL_RMW_MODE_MASK;
+							Set_Cnt = KEY_KETH_LIST_ITEM_COUNT_MAX;
 						}
 
 						if(Set_Cnt == 0)
@@ -1105,7 +1106,7 @@ namespace	BradeVel.Drivers.KEY_KETH
 					{
 						// データグリッドに表示
 						UpdateListView(true);
-						if(this.GetRowCount() > KEY_KETH_PLC_MODEL_RMW_MODE_MASK)
+						if(this.GetRowCount() > KEY_KETH_LIST_ITEM_COUNT_MAX)
 						{				
 							string	strMsge = rm.GetString("Too_Much_Setting");
 							MessageBox.Show(this,strMsge,rm.GetString("WARN"),MessageBoxButtons.OK,MessageBoxIcon.Exclamation);
