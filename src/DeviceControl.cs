@@ -92,7 +92,7 @@ namespace BradeVel.Drivers.KEY_KETH
 
         private void ControlInitializeLocal(string strGroup, ushort usModel, string strAddress)
         {
-            ComboBox cbDevice = (ComboBox)(System.Object)this.ControlGet("ComboDeviceType");
+            ComboBox cbDevice = (ComboBox)this.ControlGet("ComboDeviceType");
 
             // The system-device group offers only DM and returns at once. Any group other than bit
             // or word adds nothing and leaves m_Tbl empty.
@@ -281,8 +281,8 @@ namespace BradeVel.Drivers.KEY_KETH
 
             #region {画面更新}
 
-            ComboBox cbDevice = (ComboBox)(System.Object)this.ControlGet("ComboDeviceType");
-            TextBox txtAddress = (TextBox)(System.Object)this.ControlGet("EditAddress");
+            ComboBox cbDevice = (ComboBox)this.ControlGet("ComboDeviceType");
+            TextBox txtAddress = (TextBox)this.ControlGet("EditAddress");
 
             string strAddress = (string)m_api["dev,address"];
             bool bBit = false;
@@ -352,7 +352,7 @@ namespace BradeVel.Drivers.KEY_KETH
             m_api.DeviceItemToString(usModel, DEVICE, ref strAddress, bBit);            
             // The default replaces the stored address itself, not just the display, before the
             // base class performs its own update.
-            m_api["dev,address"] = (System.Object)strAddress;
+            m_api["dev,address"] = strAddress;
             #endregion
 
             return base.DoDataExchange(bSave);

@@ -246,8 +246,8 @@ namespace BradeVel.Drivers.KEY_KETH
 				m_api[string.Format("[node],{0}", "ListReg")] = "0";
 				m_api[string.Format("[node],{0}", "CustomCnt")] = "001";
 
-				string strIPAddress = ((object)m_api[string.Format("[node],{0}", "IPAddress")]).ToString();
-				string strPortNo    = ((object)m_api[string.Format("[node],{0}", "PortNo")]).ToString();
+				string strIPAddress = m_api[string.Format("[node],{0}", "IPAddress")].ToString();
+				string strPortNo    = m_api[string.Format("[node],{0}", "PortNo")].ToString();
 				
 				IPConverter(ref strIPAddress, true);
 				PortConverter(ref strPortNo, true);

@@ -251,7 +251,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			{
 				ushort usApiValueConvert = (ushort)cbSeries.SelectedIndex;
 				if(rdRMWON.Checked == true)
-					usApiValueConvert += (ushort)KEY_KETH_PLC_MODEL_RMW_MODE_MASK;
+					usApiValueConvert += KEY_KETH_PLC_MODEL_RMW_MODE_MASK;
 				m_api[string.Format("[node],{0}", "model")] = string.Format("{0:0000}", usApiValueConvert);
 			}
 			else
@@ -265,7 +265,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				{
 					usApiValueConvert = 0;
 				}
-				cbSeries.SelectedIndex = usApiValueConvert & (ushort)KEY_KETH_PLC_MODEL_SERIES_MASK;
+				cbSeries.SelectedIndex = usApiValueConvert & KEY_KETH_PLC_MODEL_SERIES_MASK;
 
 				//Summaryにも表示
 				if (m_IsSummary && cbSeries.Visible)
@@ -275,7 +275,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			//リストレジスタチェックボックス
 			//非小文字大文字区分がありません。全て小文字で書いて下さい。
 			DDX_Check(bSave, this.cbListReg, string.Format("[node],{0}", "ListReg"));
-			if (((object)m_api[string.Format("[node],{0}", "ListReg")]).ToString() == "1")
+			if (m_api[string.Format("[node],{0}", "ListReg")].ToString() == "1")
 			{
 				if (bSave == false)
 					InitEnabledDataGrid();
@@ -710,7 +710,7 @@ namespace BradeVel.Drivers.KEY_KETH
                 else if (bFirstLoad_Enable == false)
 				{
 					uint uiCustomCnt = 0;
-                    uiCustomCnt = uint.Parse(((object)m_api[string.Format("[node],{0}", "CustomCnt")]).ToString());
+                    uiCustomCnt = uint.Parse(m_api[string.Format("[node],{0}", "CustomCnt")].ToString());
 					if (uiCustomCnt > KEY_KETH_LIST_ITEM_COUNT_MAX)
 						uiCustomCnt = KEY_KETH_LIST_ITEM_COUNT_MAX;		// Unitは最大で64個
 					// 読み込む機器数
@@ -732,7 +732,7 @@ namespace BradeVel.Drivers.KEY_KETH
 							{
 								uint uiCountNumber = i/16;
 								string strCCount = "C" + uiCountNumber.ToString();
-								strItem = ((object)m_api[string.Format("[node],{0}", strCCount)]).ToString();
+								strItem = m_api[string.Format("[node],{0}", strCCount)].ToString();
 							}
 							//「区切り」がない場合、-1をかえす
 							uiLength = 0;
@@ -922,8 +922,8 @@ namespace BradeVel.Drivers.KEY_KETH
 				{
 					ListItem item;
 					item.uiID = 0;
-					item.uiPortNo = uint.Parse(((object)m_api[string.Format("[node],{0}", "PortNo")]).ToString());
-					item.sIPAddress = ((object)m_api[string.Format("[node],{0}", "IPAddress")]).ToString();
+					item.uiPortNo = uint.Parse(m_api[string.Format("[node],{0}", "PortNo")].ToString());
+					item.sIPAddress = m_api[string.Format("[node],{0}", "IPAddress")].ToString();
 					// Check Validation
 					if (CheckValidateSetting(item))
 						m_Item = item;
@@ -1128,9 +1128,9 @@ namespace BradeVel.Drivers.KEY_KETH
 			((DataTable)this.dataGridDesSet.DataSource).Clear();
 			m_ListView.Clear();
 			ListItem item;
-			item.uiID = (uint)0x00;
+			item.uiID = 0x00;
 			item.sIPAddress = "000.000.000.000";
-			item.uiPortNo = (uint)0x2135;
+			item.uiPortNo = 0x2135;
 			m_ListView.Add(item);
 			return true;
 		}
@@ -1142,9 +1142,9 @@ namespace BradeVel.Drivers.KEY_KETH
 		public bool Set_m_Item()
 		{
 			((DataTable)this.dataGridDesSet.DataSource).Clear();
-			m_Item.uiID = (uint)0x00;
+			m_Item.uiID = 0x00;
 			m_Item.sIPAddress = "000.000.000.000";
-			m_Item.uiPortNo = (uint)0x2135;
+			m_Item.uiPortNo = 0x2135;
 			return true;
 		}
 		#endregion
@@ -1271,7 +1271,7 @@ namespace BradeVel.Drivers.KEY_KETH
 			if (cbListReg.Checked)
 			{
 				//入力不可時の値を保持します
-				if (m_Item.uiPortNo != (uint)0x00)
+				if (m_Item.uiPortNo != 0x00)
 				{
 					//------16進文字列操作-------------------
 					m_Item.sIPAddress = (dataGridDesSet[0, 0]).ToString();

@@ -395,7 +395,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				try
 				{
 					// A missing or non-numeric model falls back to 0.
-					model = (UInt16)UInt16.Parse((string)m_api[string.Format("[node],{0}", "model")]);
+					model = UInt16.Parse((string)m_api[string.Format("[node],{0}", "model")]);
 				}
 				catch
 				{
@@ -472,8 +472,8 @@ namespace BradeVel.Drivers.KEY_KETH
 				m_api[string.Format("[node],{0}", "ListReg")] = "0";
 				m_api[string.Format("[node],{0}", "CustomCnt")] = "001";
 				// IP address
-				String strIPAddress = ((object)m_api[string.Format("[node],{0}", "IPAddress")]).ToString();
-				String strDestPortNo = ((object)m_api[string.Format("[node],{0}", "PortNo")]).ToString();
+				String strIPAddress = m_api[string.Format("[node],{0}", "IPAddress")].ToString();
+				String strDestPortNo = m_api[string.Format("[node],{0}", "PortNo")].ToString();
 
 				IPConverter(ref strIPAddress, true);
 				PortConverter(ref strDestPortNo, true);
@@ -523,7 +523,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				UInt16 model = 0x0;
 				try
 				{
-					model = (UInt16)UInt16.Parse((string)m_api[string.Format("[node],{0}", "model")]);
+					model = UInt16.Parse((string)m_api[string.Format("[node],{0}", "model")]);
 				}
 				catch
 				{
@@ -565,13 +565,13 @@ namespace BradeVel.Drivers.KEY_KETH
 					{
 						if (index == 3)
 						{
-							uiValue = (uint)UInt32.Parse(strTemp);
+							uiValue = UInt32.Parse(strTemp);
 						}
 						else
 						{
 							int iSlashPos = strTemp.IndexOf(".");
 							if (iSlashPos == -1) return false;
-							uiValue = (uint)UInt32.Parse(strTemp.Substring(0,iSlashPos));
+							uiValue = UInt32.Parse(strTemp.Substring(0,iSlashPos));
 							strTemp = strTemp.Substring(iSlashPos + 1);
 						}
 						// Only the low two hex digits of each part are kept, so a part above 255
@@ -613,7 +613,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				if (bSave) // 保存
 				{
 					UInt32 uiTempPortNo = 0;
-					uiTempPortNo = (UInt32)UInt32.Parse(strPortNo);
+					uiTempPortNo = UInt32.Parse(strPortNo);
 					// １６進数に変換する
 					strPortNo = ChangetoHexString(uiTempPortNo, 4);
 				}

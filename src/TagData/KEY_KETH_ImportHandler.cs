@@ -241,7 +241,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
 			AddressInfoList = new ArrayList();
 
 			_AnalyzeCounter = new Counter();
-            _ProgressDlg.SetCounterOwner((ICounterOwner)this);
+            _ProgressDlg.SetCounterOwner(this);
 
 			_importLog = new ImportLog(ImportLog.WorkKind.Analysis, _filepath);
 
@@ -382,7 +382,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                         ArrayEnd = now_member_name;
 
                                         //配列のデータタイプを作って返す
-                                        TagDataType array_tagdatatype = _TagFile.NewTagDataTypeHelper() as TagDataType;
+                                        TagDataType array_tagdatatype = _TagFile.NewTagDataTypeHelper();
 
                                         string array_tagdatatype_name = "ARRAY[";
                                         array_tagdatatype.Type = (uint)(TypeID.ARRAY);
@@ -397,7 +397,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                                 tag_info.TypeName = tag_info.TypeName.Replace(']', ')');
                                             }
 
-                                            array_tagdatatype.SubInfo.BaseType = (uint)array_base_type_name;
+                                            array_tagdatatype.SubInfo.BaseType = array_base_type_name;
                                             array_tagdatatype.SubInfo.BaseTypeName = tag_info.TypeName;
                                         }
                                         else
@@ -471,7 +471,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                             tag_info.ScopeName = line.ItemArray[_ScopeNameIndex].ToString();
 
                             // スコープがグローバルではないタグはインポート出来ません。		                       
-                            _importLog.AddLog(ImportLog.DataKind.Tag, LogList.LogKind.Error, gs + "." + tag_info.Name, string.Format(KEY_KETH_TAG_Def.GetString("IMPORT_ERR_GLOBAL_SCOPE"), (string)tag_info.TypeName));
+                            _importLog.AddLog(ImportLog.DataKind.Tag, LogList.LogKind.Error, gs + "." + tag_info.Name, string.Format(KEY_KETH_TAG_Def.GetString("IMPORT_ERR_GLOBAL_SCOPE"), tag_info.TypeName));
                             _importLog[ImportLog.DataKind.Tag].ErrorCount++;
 						}
 					}
@@ -617,7 +617,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
             }
 
             // データ型の情報を作って新しいデータ型情報をアドする
-            TagDataType data_type_info = _TagFile.NewTagDataTypeHelper() as TagDataType;
+            TagDataType data_type_info = _TagFile.NewTagDataTypeHelper();
 
             data_type_info.Type = (uint)TypeID.STRING;
             

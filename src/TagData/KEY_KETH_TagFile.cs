@@ -84,7 +84,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
             TagDataList TagList = GetTagInfoList((TagDataType.TypeID)Info.Type);
             if (TagList != null)
             {
-                uint MaxValue = (uint)(IsBaseDataType(Info.Type) ? NUM_OF_MAX_DEF_BASIC_KEY_TAG : NUM_OF_MAX_DEF_UDEF_KEY_TAG);
+                uint MaxValue = IsBaseDataType(Info.Type) ? NUM_OF_MAX_DEF_BASIC_KEY_TAG : NUM_OF_MAX_DEF_UDEF_KEY_TAG;
                 if (TagList.Count + 1 <= MaxValue)
                 {
                     Ret = 0;
