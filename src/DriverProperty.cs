@@ -251,7 +251,6 @@ namespace BradeVel.Drivers.KEY_KETH
                 uint value = Convert.ToUInt32(api["SelectedPlatform"].ToString());
 
                 // KIM専用機種設定（KIM専用だけど、STeT上で設定する機種）であるかどうかを設定を参照
-                // KIM専用機種設定（KIM専用だけど、STeT上で設定する機種）であるかどうかを設定を参照
                 if ((value & 0x18000) != 0)
                 {
                     result = true;

@@ -55,8 +55,7 @@ namespace BradeVel.Drivers.KEY_KETH
         {
             // Only the low four bits are kept, so 0x13 becomes 3, PLC_KEY_KVX300_500. Values 4 to
             // 15 pass through, 4 being PLC_UNKNOWN and the rest unnamed.
-            usModel &= 0x0f; //DriverProperty.csで、カテゴリを抜いて渡すようになります。
-            _Series = (PLC_SERIES)(usModel & 0x0f);
+            _Series = (PLC_SERIES)(usModel & 0x0f); //DriverProperty.csで、カテゴリを抜いて渡すようになります。
             return this;
         }     
         public ushort GetModel()

@@ -520,16 +520,6 @@ namespace BradeVel.Drivers.KEY_KETH
 			}
 			else
 			{
-				UInt16 model = 0x0;
-				try
-				{
-					model = UInt16.Parse((string)m_api[string.Format("[node],{0}", "model")]);
-				}
-				catch
-				{
-					model = 0x0;
-				}
-
 				if (XML.CapConfigAvailable == 1)
 				{
 					base.TagManager.SetMaxTagDataSize(XML.MaxTagCapacity);

@@ -526,16 +526,14 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
         {
             ArrayList Dimensions = new ArrayList();
 
-            string TagName1 = StartArray;
-            string TagName2 = EndArray;
             // "(x,y,...)"であることを前提に添字を切り出すロジックを用意
-            int pos1 = TagName1.LastIndexOf(')');
-            int pos2 = TagName1.LastIndexOf('(') + 1;                   // '('切り出す位置がわかるように+1
-            string array_tagname1 = TagName1.Substring(pos2, pos1 - pos2);        // "2,3,4"のように取得
+            int pos1 = StartArray.LastIndexOf(')');
+            int pos2 = StartArray.LastIndexOf('(') + 1;                   // '('切り出す位置がわかるように+1
+            string array_tagname1 = StartArray.Substring(pos2, pos1 - pos2);        // "2,3,4"のように取得
             // 配列の終点のタグ名の添字の文字を取得するロジック
-            pos1 = TagName2.LastIndexOf(')');
-            pos2 = TagName2.LastIndexOf('(') + 1;                   // '('切り出す位置がわかるように+1
-            string array_tagname2 = TagName2.Substring(pos2, pos1 - pos2);
+            pos1 = EndArray.LastIndexOf(')');
+            pos2 = EndArray.LastIndexOf('(') + 1;                   // '('切り出す位置がわかるように+1
+            string array_tagname2 = EndArray.Substring(pos2, pos1 - pos2);
 
             string[] dim_array_start_str = array_tagname1.Split(',');
             string[] dim_array_end_str = array_tagname2.Split(',');

@@ -10,8 +10,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
 
 		public override bool IsSupportSubrangeBaseDataType(TypeID id)
 		{
-			TypeID newid = id;
-			switch(newid)
+			switch(id)
 			{
 				case TypeID.BOOL_8BIT:
 				case TypeID.BOOL_1BIT:

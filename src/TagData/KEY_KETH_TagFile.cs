@@ -450,8 +450,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
 
         public override int SaveAddressInfo(object Info, ref byte[] Buffer, int StartPos)
         {
-            byte[] AddrData = new byte[GetAddressInfoSize()];
-            AddrData = (byte[])Info;
+            byte[] AddrData = (byte[])Info;
 
             return SetBuffer(ref Buffer, StartPos, AddrData);
         }

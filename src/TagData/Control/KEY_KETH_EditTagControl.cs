@@ -219,8 +219,6 @@ namespace BradeVel.Drivers.KEY_KETH.TagData.Control
                         return;
                     }
                     
-                    int num = deviceAddress.LastIndexOf(_DevNameList.Text);
-
                     _AddressTxt.Text = deviceAddress.Substring(_DevNameList.Text.Length, deviceAddress.Length - _DevNameList.Text.Length);
                 }
             }
@@ -321,7 +319,6 @@ namespace BradeVel.Drivers.KEY_KETH.TagData.Control
         /// <param name="e">イベントパラメータ</param>
         private void DevNameListSelectedIndexChanged(object sender, System.EventArgs e)
         {
-            string deviceName = _DevNameList.Text;
         }
 	}
 }
