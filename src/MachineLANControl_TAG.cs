@@ -481,7 +481,7 @@ namespace BradeVel.Drivers.KEY_KETH
 				string str = "00" + "," + strIPAddress + "," + strDestPortNo;
 				for (int channel = 1; channel < 16; channel++)
 					str += ",--,--------,----";
-				m_api[string.Format("[node]") + ",C0"] = str;
+				m_api[string.Format("[node],{0}", "C0")] = str;
 
 				// Rows C1 to C3 hold 16 empty placeholder groups each.
 				for (int index = 1; index < 4; index++)

@@ -41,9 +41,9 @@ namespace BradeVel.Drivers.KEY_KETH
 		public XMLFile()
 		{
 			// Initialize values to default
-			m_AvailableCapacityConfig	= 0;
-			// Default maximum is 0x00400000 (4194304), the same as TAG_CAPACITY_MIN.
-			m_TagCapacityMaximum		= 0x00400000;
+			m_AvailableCapacityConfig	= AVAILABLE_CAPCONFIG_DEFAULT;
+			// The default maximum, 0x00400000 (4194304), is the same as TAG_CAPACITY_MIN.
+			m_TagCapacityMaximum		= TAG_CAPMAX_DEFAULT;
 
 			// Get values from XML
 			GetTAGSettings();

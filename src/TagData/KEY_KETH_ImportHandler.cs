@@ -341,7 +341,7 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
 
                                 // 配列タグの次元を取得                            
                                 ArrayList dimentions = GetDimensions(ArrayStart, ArrayStart);
-                                if (dimentions.Count <= 6)
+                                if (dimentions.Count <= KEY_KETH_ArrayInfo.MAX_ARRAY_DIM)
                                 {
                                     // まだ次の行が現在の行の配列の範囲内にある場合は、処理を行わずcontinue
                                     if (RowIdx < _GlobalTagsTable.Rows.Count - 1)
