@@ -588,9 +588,9 @@ namespace BradeVel.Drivers.KEY_KETH
 					m_TitleTbl["portno"] = this.colPortNo;
 					string IPAddressFmt = null;
 					CheckValueRange(1, m_Item.sIPAddress, ref IPAddressFmt);
-					string uiPortNo = m_Item.uiPortNo.ToString();					
+					string strPortNo = m_Item.uiPortNo.ToString();					
 					AddSummary("ipaddress", IPAddressFmt);
-					AddSummary("portno", uiPortNo);
+					AddSummary("portno", strPortNo);
 				}
 			}
 

@@ -559,10 +559,10 @@ namespace BradeVel.Drivers.KEY_KETH
 						}
 						else
 						{
-							int iSlashPos = strTemp.IndexOf(".");
-							if (iSlashPos == -1) return false;
-							uiValue = UInt32.Parse(strTemp.Substring(0,iSlashPos));
-							strTemp = strTemp.Substring(iSlashPos + 1);
+							int iDotPos = strTemp.IndexOf(".");
+							if (iDotPos == -1) return false;
+							uiValue = UInt32.Parse(strTemp.Substring(0,iDotPos));
+							strTemp = strTemp.Substring(iDotPos + 1);
 						}
 						// Only the low two hex digits of each part are kept, so a part above 255
 						// is cut to its low byte.

@@ -347,15 +347,15 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                     if (RowIdx < _GlobalTagsTable.Rows.Count - 1)
                                     {
                                         // 次の行のタグ名
-                                        var nextTagInfo = _GlobalTagsTable.Rows[RowIdx + 1].ItemArray[_TagNameIndex].ToString();
-                                        nextTagInfo = nextTagInfo.Replace('[', '('); // 置換処理 角括弧を丸括弧に置き換え
-                                        nextTagInfo = nextTagInfo.Replace(']', ')'); // 置換処理
-                                        nextTagInfo = nextTagInfo.Replace('.', '$'); // 置換処理 ドットをドルに置き換え
+                                        var nextTagName = _GlobalTagsTable.Rows[RowIdx + 1].ItemArray[_TagNameIndex].ToString();
+                                        nextTagName = nextTagName.Replace('[', '('); // 置換処理 角括弧を丸括弧に置き換え
+                                        nextTagName = nextTagName.Replace(']', ')'); // 置換処理
+                                        nextTagName = nextTagName.Replace('.', '$'); // 置換処理 ドットをドルに置き換え
 
                                         // ここから配列の判定
                                         // 次の行のタグ名の最後の添字より前の部分が同じなら、同じ配列の続きと判定
 
-                                        if (now_member_name_prefix == GetTagNameBeforeLastBracket(nextTagInfo))
+                                        if (now_member_name_prefix == GetTagNameBeforeLastBracket(nextTagName))
                                         {
                                             is_array_tag = true;
                                             // 現在のタグ名の配列の添字を最後まで見るためにインクリメント
@@ -388,16 +388,16 @@ namespace BradeVel.Drivers.KEY_KETH.TagData
                                         array_tagdatatype.Type = (uint)(TypeID.ARRAY);
                                         array_tagdatatype.SubInfo = array_tagdatatype.CreateSubInfo(TagDataType.TypeID.ARRAY);
 
-                                        uint array_base_type_name = GetDataType(tag_info.TypeName);
-                                        if (array_base_type_name == (uint)TypeID.SUBRANGE || array_base_type_name == (uint)TypeID.STRING || array_base_type_name == (uint)TypeID.ARRAY)
+                                        uint array_base_type = GetDataType(tag_info.TypeName);
+                                        if (array_base_type == (uint)TypeID.SUBRANGE || array_base_type == (uint)TypeID.STRING || array_base_type == (uint)TypeID.ARRAY)
                                         {
-                                            if (array_base_type_name == (uint)TypeID.STRING)
+                                            if (array_base_type == (uint)TypeID.STRING)
                                             {
                                                 tag_info.TypeName = tag_info.TypeName.Replace('[', '(');
                                                 tag_info.TypeName = tag_info.TypeName.Replace(']', ')');
                                             }
 
-                                            array_tagdatatype.SubInfo.BaseType = array_base_type_name;
+                                            array_tagdatatype.SubInfo.BaseType = array_base_type;
                                             array_tagdatatype.SubInfo.BaseTypeName = tag_info.TypeName;
                                         }
                                         else

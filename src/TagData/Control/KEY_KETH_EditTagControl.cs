@@ -204,9 +204,9 @@ namespace BradeVel.Drivers.KEY_KETH.TagData.Control
 
                     byte[] address = (byte[])_TagFile.AddressInfo[(int)_OldTagInfo.Info1];
 
-                    ushort Model = (ushort)((address[3] << 8) + address[2]);
+                    ushort DevType = (ushort)((address[3] << 8) + address[2]);
 
-                    _DevNameList.Text = (string)_DevTable[(Int32)Model];
+                    _DevNameList.Text = (string)_DevTable[(Int32)DevType];
 
                     string deviceAddress = string.Empty;
                     KEY_KETH_TagFile file = (KEY_KETH_TagFile)_TagFile;
