@@ -556,11 +556,6 @@ namespace	BradeVel.Drivers.KEY_KETH
 				m_api[ string.Format("[node],{0}","tagcapacitymaximum") ] = string.Format("{0}", plcInfo.MaxTagCapacity);
 				return;
 			}
-			try{
-				ushort.Parse((string)(m_api[ string.Format("[node],{0}","model") ]));
-			}catch {
-			}
-
 			// TAG設定可能な機種かどうか？
 			if ( plcInfo.CapConfigAvailable == 1 ){
 				// プリセットされるタグ情報の最大容量（一度に編集できるタグ情報の最大容量）
