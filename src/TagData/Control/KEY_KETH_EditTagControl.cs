@@ -311,14 +311,5 @@ namespace BradeVel.Drivers.KEY_KETH.TagData.Control
         {
             return _DevNameList.Text + _AddressTxt.Text;
         }
-
-        /// <summary>
-        /// デバイス名コンボボックス選択変更イベント
-        /// </summary>
-        /// <param name="sender">送信者</param>
-        /// <param name="e">イベントパラメータ</param>
-        private void DevNameListSelectedIndexChanged(object sender, System.EventArgs e)
-        {
-        }
 	}
 }
